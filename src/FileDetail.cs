@@ -73,7 +73,7 @@ namespace FTPUtils.Utils
         }
 
         /// <summary>
-        /// Holds the nine permission characters, directory flag included, e.g. "drwxr-xr-x".
+        /// Holds the ten permission characters, directory flag included, e.g. "drwxr-xr-x".
         /// </summary>
         [XmlAttribute("Flags")]
         public string Flags { get; private set; }

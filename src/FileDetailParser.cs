@@ -13,7 +13,7 @@ namespace FTPUtils.Utils
         /// </summary>
         const string UNIX_DATE_FORMAT = "MMM dd yyyy";
 
-        const string WINDOWS_DATE_FORMAT = "dd-MM-yy HH:mm:ss";
+        const string WINDOWS_DATE_FORMAT = "MM-dd-yy hh:mmtt";
 
         const string IED_DATE_FORMAT = "dd/MM/yy HH:mm:ss";
 
@@ -28,8 +28,7 @@ namespace FTPUtils.Utils
             string date = trimmedDataRecord.Substring(0, 8);
             trimmedDataRecord = trimmedDataRecord.Substring(8, trimmedDataRecord.Length - 8).Trim();
 
-            // Only seven characters are taken as the time, so "10:15AM" reaches the parser as is
-            // and does not match the "HH:mm:ss" format; such records keep no date.
+            // Seven characters are taken as the 12-hour time, such as "10:15AM".
             string time = trimmedDataRecord.Substring(0, 7);
             trimmedDataRecord = trimmedDataRecord.Substring(7, trimmedDataRecord.Length - 7).Trim();
 
@@ -67,7 +66,7 @@ namespace FTPUtils.Utils
         {
             string trimmedDataRecord = dataRecord.Trim();
 
-            string flags = trimmedDataRecord.Substring(0, 9);
+            string flags = trimmedDataRecord.Substring(0, 10);
 
             bool isDirectory = flags[0] == 'd';
 
@@ -115,7 +114,7 @@ namespace FTPUtils.Utils
                 string datetime = dataRecords[1].Substring(0, dataRecords[1].Length - 8);
                 string time = dataRecords[1].Substring(dataRecords[1].Length - 8);
                 string dirSize = dataRecords[2];
-                dataRecords = new string[] { filename, datetime, time, dirSize };
+                dataRecords = new string[] { filename, dirSize, datetime, time };
             }
 
             List<string> tmpStrings = new List<string>();
