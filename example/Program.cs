@@ -26,8 +26,9 @@ namespace FTPUtils.Example
                     text.AppendLine(string.Format("Name={0} IsDirectory={1} Size={2} CreateTime={3:yyyy-MM-dd HH:mm:ss} Flags={4} Owner={5} Group={6}",
                         detail.Name, detail.IsDirectory, detail.Size, detail.CreateTime, detail.Flags, detail.Owner, detail.Group));
                 }
-                Console.Write(text.ToString());
-                FileIO.SaveFile(Encoding.UTF8.GetBytes(text.ToString()), args[1]);
+                string output = text.ToString();
+                Console.Write(output);
+                FileIO.SaveFile(Encoding.UTF8.GetBytes(output), args[1]);
                 return 0;
             }
             catch (Exception ex)
