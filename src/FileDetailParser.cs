@@ -104,7 +104,7 @@ namespace FTPUtils.Utils
         {
             string name = string.Empty;
             bool isDirectory = false;
-            int size = 0;
+            long size = 0;
             DateTime dateTime;
             string trimmedDataRecord = dataRecord.Trim();
             string[] dataRecords = trimmedDataRecord.Split(new char[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
@@ -137,7 +137,7 @@ namespace FTPUtils.Utils
                 isDirectory = false;
                 // A size that is neither "<DIR>" nor an integer throws instead of yielding an
                 // entry without a size.
-                if (int.TryParse(tmpStrings[1], out size) == false)
+                if (long.TryParse(tmpStrings[1], out size) == false)
                 {
                     throw new Exception(string.Format("{0} is not a valid size (integer)!", tmpStrings[1]));
                 }
@@ -154,17 +154,17 @@ namespace FTPUtils.Utils
         }
 
         /// <summary>
-        /// Field order here is date, time, size or "&lt;DIR&gt;", name; a name containing spaces
-        /// keeps only its first word.
+        /// Field order here is date, time, size or "&lt;DIR&gt;", name; the name is the rest of the
+        /// record, spaces included.
         /// </summary>
         static FileDetail ParseFileDetailFromNewIEDStyleRecord(string dataRecord)
         {
             string name = string.Empty;
             bool isDirectory = false;
-            int size = 0;
+            long size = 0;
             DateTime dateTime;
             string trimmedDataRecord = dataRecord.Trim();
-            string[] dataRecords = trimmedDataRecord.Split(new char[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+            string[] dataRecords = trimmedDataRecord.Split(new char[] { ' ' }, 4, StringSplitOptions.RemoveEmptyEntries);
 
             List<string> tmpStrings = new List<string>();
             foreach (var item in dataRecords)
@@ -184,7 +184,7 @@ namespace FTPUtils.Utils
             else
             {
                 isDirectory = false;
-                if (int.TryParse(tmpStrings[2], out size) == false)
+                if (long.TryParse(tmpStrings[2], out size) == false)
                 {
                     throw new Exception(string.Format("{0} is not a valid size (integer)!", tmpStrings[2]));
                 }
@@ -255,6 +255,11 @@ namespace FTPUtils.Utils
 
             foreach (string s in dataRecords)
             {
+                // The summary line that may open a Unix listing, such as "total 12", holds no entry.
+                if (_FileListStyle == FileListStyle.Unix && s.StartsWith("total "))
+                {
+                    continue;
+                }
                 // Empty lines, such as the one after a final newline, are skipped; a
                 // whitespace-only line still reaches the parser.
                 if (_FileListStyle != FileListStyle.Unknown && s != "")

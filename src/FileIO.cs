@@ -17,17 +17,19 @@ namespace FTPUtils.Utils
                 {
                     throw new Exception("File " + filePath + " not found.");
                 }
-                FileStream fileStream = new FileStream(filePath, FileMode.Open, FileAccess.Read);
-                byte[] array = new byte[fileStream.Length];
-                // A single Read call may return fewer bytes than asked for; a short read is
-                // treated as a failure rather than retried.
-                int num = fileStream.Read(array, 0, array.Length);
-                if (num != array.Length)
+                using (FileStream fileStream = new FileStream(filePath, FileMode.Open, FileAccess.Read))
                 {
-                    throw new Exception("Could not read file completely.");
+                    byte[] array = new byte[fileStream.Length];
+                    // A single Read call may return fewer bytes than asked for; a short read is
+                    // treated as a failure rather than retried.
+                    int num = fileStream.Read(array, 0, array.Length);
+                    if (num != array.Length)
+                    {
+                        throw new Exception("Could not read file completely.");
+                    }
+                    fileStream.Close();
+                    return array;
                 }
-                fileStream.Close();
-                return array;
             }
             catch (Exception ex)
             {
@@ -41,9 +43,11 @@ namespace FTPUtils.Utils
             {
                 // FileMode.Create overwrites an existing file, truncating it to the length written
                 // here.
-                FileStream fileStream = new FileStream(filePath, FileMode.Create);
-                fileStream.Write(file, 0, file.Length);
-                fileStream.Close();
+                using (FileStream fileStream = new FileStream(filePath, FileMode.Create))
+                {
+                    fileStream.Write(file, 0, file.Length);
+                    fileStream.Close();
+                }
             }
             catch (Exception ex)
             {

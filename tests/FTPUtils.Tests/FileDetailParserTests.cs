@@ -38,6 +38,17 @@ namespace FTPUtils.Tests
         }
 
         [Fact]
+        public void NewIEDKeepsWholeNameAndSizesOverTwoGigabytes()
+        {
+            FileDetail[] details = FileDetailParser.GetFileDetails("14/02/20 11:00:00 3000000000 event  log.dat\r\n");
+
+            Assert.Single(details);
+            Assert.Equal("event  log.dat", details[0].Name);
+            Assert.Equal(3000000000L, details[0].Size);
+            Assert.Equal(3000000000L, FileDetailParser.GetFileDetails("BIG.DAT 3000000000 14/02/20 11:00:00\r\n")[0].Size);
+        }
+
+        [Fact]
         public void IEDSizeThatIsNotAnIntegerThrows()
         {
             Exception ex = Assert.Throws<Exception>(() => FileDetailParser.GetFileDetails("CFG.XML abc 14/02/20 11:00:00\r\n"));
@@ -66,9 +77,9 @@ namespace FTPUtils.Tests
         }
 
         [Fact]
-        public void UnixListingKeepsTenFlagCharactersOwnerGroupAndDate()
+        public void UnixListingSkipsTotalLineAndKeepsTenFlagCharactersOwnerGroupAndDate()
         {
-            FileDetail[] details = FileDetailParser.GetFileDetails("drwxr-xr-x 2 alice staff 4096 Jan 05 2020 docs\r\n-rw-r--r-- 1 bob users 1234 Feb 11 2021 notes.txt\r\n");
+            FileDetail[] details = FileDetailParser.GetFileDetails("total 8\r\ndrwxr-xr-x 2 alice staff 4096 Jan 05 2020 docs\r\n-rw-r--r-- 1 bob users 1234 Feb 11 2021 notes.txt\r\n");
 
             Assert.Equal(2, details.Length);
             Assert.Equal("docs", details[0].Name);
