@@ -19,16 +19,16 @@ namespace FTPUtils.Utils
                 }
                 using (FileStream fileStream = new FileStream(filePath, FileMode.Open, FileAccess.Read))
                 {
-                    byte[] array = new byte[fileStream.Length];
+                    byte[] fileBytes = new byte[fileStream.Length];
                     // A single Read call may return fewer bytes than asked for; a short read is
                     // treated as a failure rather than retried.
-                    int num = fileStream.Read(array, 0, array.Length);
-                    if (num != array.Length)
+                    int bytesRead = fileStream.Read(fileBytes, 0, fileBytes.Length);
+                    if (bytesRead != fileBytes.Length)
                     {
                         throw new Exception("Could not read file completely.");
                     }
                     fileStream.Close();
-                    return array;
+                    return fileBytes;
                 }
             }
             catch (Exception ex)
