@@ -82,9 +82,9 @@ namespace FTPUtils.Utils
 
             // Starts the search at index 8 so the spaces inside the date are passed over and "Jan
             // 01 2020" comes out as one piece.
-            string dateMonth = CutSubstringFromStringWithTrim(ref trimmedDataRecord, ' ', 8);
+            string date = CutSubstringFromStringWithTrim(ref trimmedDataRecord, ' ', 8);
             DateTime createTime;
-            bool parseResult = DateTime.TryParseExact(dateMonth, UNIX_DATE_FORMAT, CultureInfo.InvariantCulture, DateTimeStyles.None, out createTime);
+            bool parseResult = DateTime.TryParseExact(date, UNIX_DATE_FORMAT, CultureInfo.InvariantCulture, DateTimeStyles.None, out createTime);
 
             string name = trimmedDataRecord;
 
@@ -111,10 +111,10 @@ namespace FTPUtils.Utils
             if (dataRecords.Length == 3)
             {
                 string filename = dataRecords[0];
-                string datetime = dataRecords[1].Substring(0, dataRecords[1].Length - 8);
+                string date = dataRecords[1].Substring(0, dataRecords[1].Length - 8);
                 string time = dataRecords[1].Substring(dataRecords[1].Length - 8);
                 string dirSize = dataRecords[2];
-                dataRecords = new string[] { filename, dirSize, datetime, time };
+                dataRecords = new string[] { filename, dirSize, date, time };
             }
 
             List<string> tmpStrings = new List<string>();
@@ -236,10 +236,10 @@ namespace FTPUtils.Utils
         /// </summary>
         static string CutSubstringFromStringWithTrim(ref string trimmedDataRecord, char character, int startIndex)
         {
-            int pos1 = trimmedDataRecord.IndexOf(character, startIndex);
-            string retString = trimmedDataRecord.Substring(0, pos1);
-            trimmedDataRecord = trimmedDataRecord.Substring(pos1).Trim();
-            return retString;
+            int position = trimmedDataRecord.IndexOf(character, startIndex);
+            string substring = trimmedDataRecord.Substring(0, position);
+            trimmedDataRecord = trimmedDataRecord.Substring(position).Trim();
+            return substring;
         }
 
         /// <summary>
@@ -248,44 +248,44 @@ namespace FTPUtils.Utils
         /// </summary>
         public static FileDetail[] GetFileDetails(string datastring)
         {
-            var myList = new List<FileDetail>();
+            var fileDetails = new List<FileDetail>();
             string[] dataRecords = datastring.Split('\n');
 
-            FileListStyle _FileListStyle = GuessFileListStyle(dataRecords);
+            FileListStyle fileListStyle = GuessFileListStyle(dataRecords);
 
             foreach (string s in dataRecords)
             {
                 // The summary line that may open a Unix listing, such as "total 12", holds no entry.
-                if (_FileListStyle == FileListStyle.Unix && s.StartsWith("total "))
+                if (fileListStyle == FileListStyle.Unix && s.StartsWith("total "))
                 {
                     continue;
                 }
                 // Empty lines, such as the one after a final newline, are skipped; a
                 // whitespace-only line still reaches the parser.
-                if (_FileListStyle != FileListStyle.Unknown && s != "")
+                if (fileListStyle != FileListStyle.Unknown && s != "")
                 {
-                    var _FileDetail = new FileDetail("..");
-                    switch (_FileListStyle)
+                    var fileDetail = new FileDetail("..");
+                    switch (fileListStyle)
                     {
                         case FileListStyle.Unix:
-                            _FileDetail = ParseFileDetailFromUnixStyleRecord(s);
+                            fileDetail = ParseFileDetailFromUnixStyleRecord(s);
                             break;
                         case FileListStyle.Windows:
-                            _FileDetail = ParseFileDetailFromWindowsStyleRecord(s);
+                            fileDetail = ParseFileDetailFromWindowsStyleRecord(s);
                             break;
                         case FileListStyle.IED:
-                            _FileDetail = ParseFileDetailFromIEDStyleRecord(s);
+                            fileDetail = ParseFileDetailFromIEDStyleRecord(s);
                             break;
                         case FileListStyle.NewIED:
-                            _FileDetail = ParseFileDetailFromNewIEDStyleRecord(s);
+                            fileDetail = ParseFileDetailFromNewIEDStyleRecord(s);
                             break;
                         default:
                             break;
                     }
-                    myList.Add(_FileDetail);
+                    fileDetails.Add(fileDetail);
                 }
             }
-            return myList.ToArray();
+            return fileDetails.ToArray();
         }
     }
 }
